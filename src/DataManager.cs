@@ -1046,6 +1046,7 @@ public class DataManager : MonoBehaviour {
         mLastBestRecord = BestLevel;
         Revive();
         mScoreNum = 0;
+        mActualScoreNum = 0;
     }
 
 }

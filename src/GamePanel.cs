@@ -288,7 +288,7 @@ public class GamePanel : MonoBehaviour {
             this.classicModePanel.SetActive(false);
             this.scoreModePanel.SetActive(true);
         }
-        if (DataManager.GetGameState() == GameState.Idle)
+        if (DataManager.GetGameState() == GameState.Ready)
         {
             this.touchLabel.SetActive(true);
             this.mBreadAnimator.Play("idle_bread");
@@ -361,7 +361,7 @@ public class GamePanel : MonoBehaviour {
         }
         this.touchLabel.SetActive(false);
         // The first tap only starts the level; shooting begins with the next tap.
-        if(DataManager.GetGameState()==GameState.Idle){
+        if(DataManager.GetGameState()==GameState.Ready){
             MusicManager.Instance.PlayGameStart();
             DataManager.SetGameState(GameState.Start);
             this.mBreadAnimationName = DataManager.Instance.GetLevelAnimationByLevelID(DataManager.CurrentLevelID, 0);

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Serializable so Unity can store its fields in serialized components; ScoreRankInfo is not.
+/// Serializable so Unity can store its fields in serialized components.
 /// </summary>
 [System.Serializable]
 public struct ScoreReward
@@ -9,14 +9,4 @@ public struct ScoreReward
     public int score;
     public int reward;
 
-}
-
-public struct ScoreRankInfo
-{
-    public int baseScore;
-
-    public string grade;
-
-    public int animationTimes;
-    
 }

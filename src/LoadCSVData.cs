@@ -12,8 +12,8 @@ public class LoadCSVData : MonoBehaviour
         this.StartCoroutine(LoadCSV_toDirectory("stage"));
     }
     /// <summary>
-    /// Loads a CSV by name and parses it into rows keyed by first column; the result is not passed
-    /// to LoadCBK.
+    /// Loads a CSV by name and parses it into rows keyed by first column; the result is passed to
+    /// LoadCBK when one is given.
     /// </summary>
     public IEnumerator LoadCSV_toDirectory(string Filename, toDirectoryCallBack LoadCBK = null)
     {
@@ -27,6 +27,10 @@ public class LoadCSVData : MonoBehaviour
 
         // 将字串分析成字典表，內建了移除引號和还原帮浦字符
         var CSVData = getDirectory(readcsv(CSVText.ToString()));
+        if (LoadCBK != null)
+        {
+            LoadCBK(CSVData);
+        }
     }
     string GetFilepath(string Filename)
     {

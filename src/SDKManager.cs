@@ -1,7 +1,6 @@
 using EvvoVia.Api;
 using System;
 using UnityEngine;
-using UnityEngine.UI;
 
 public class SDKManager : MonoBehaviour {
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using UnityEngine.U2D;
 
 /// <summary>
 /// Shop for three skin kinds. mItemType and mItemChooseID describe the item currently highlighted,
