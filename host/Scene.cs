@@ -160,7 +160,7 @@ public static class Scene
     {
         GameObject bread = Node("Bread", parent);
         bread.transform.localPosition = new Vector3(3, 0, 0);
-        bread.AddComponent<BoxCollider>().size = new Vector3(1, 2, 1);
+        bread.AddComponent<BoxCollider>().size = new Vector3(1, 3, 1);
         Animator animator = bread.AddComponent<Animator>();
         BossColliderController boss = bread.AddComponent<BossColliderController>();
         boss.mbossColliderCellList = new List<BossColliderCell>();

@@ -1,13 +1,14 @@
 // Stand-in for MiniJSON: JSON text to and from objects as Hashtable, arrays as ArrayList, numbers as
 // double, through the framework's System.Text.Json.
 using System.Collections;
+using System.Text.Encodings.Web;
 using System.Text.Json;
 
 public static class MiniJSON
 {
     public static string jsonEncode(object json)
     {
-        return JsonSerializer.Serialize(json);
+        return JsonSerializer.Serialize(json, new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping });
     }
 
     /// <summary>
