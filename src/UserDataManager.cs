@@ -75,17 +75,16 @@ public class UserDataManager : MonoBehaviour
 
         version = Application.version;
         
-        // Today's entry is added and saved before reading, so the stored JSON always has a
-        // DayRecord array to index.
+        // Today's entry is added before reading; with nothing stored yet, an empty DayRecord array
+        // is read.
         UserData temp = new UserData();
         temp.date = DateTime.Now;
         temp.mUploadTimes = 0;
         AddUserData(temp);
-        Save();
 
   
 
-        string str = PlayerPrefs.GetString(mDataRecordStr, string.Empty);
+        string str = PlayerPrefs.GetString(mDataRecordStr, "{\"DayRecord\":[]}");
         JsonData userRecordObj = JsonMapper.ToObject(str);
         JsonData monthRecordObj = userRecordObj["DayRecord"];
 
@@ -110,7 +109,7 @@ public class UserDataManager : MonoBehaviour
             d.mUploadTimes = uploadTimes;
             AddUserData(d);
         }
-
+        Save();
         
 
     }

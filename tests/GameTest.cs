@@ -121,8 +121,7 @@ public abstract class GameTest : IDisposable
     {
         for (int i = 0; i < levels; i++)
         {
-            Do("wait " + (i == 0 ? 1 : 2) + "; click GamePanel.OnClickPanel");
+            Do("wait " + (i == 0 ? 1 : 2) + "; click GamePanel.OnClickPanel" + (i == levels - 1 ? "; wait 1.05" : ""));
         }
-        Do("wait 1.05");
     }
 }
