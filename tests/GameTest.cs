@@ -84,7 +84,7 @@ public abstract class GameTest : IDisposable
 
     protected static T Active<T>() where T : UnityEngine.Object
     {
-        return UnityEngine.Object.FindObjectOfType<T>();
+        return (T)UnityEngine.Object.FindObjectOfType(typeof(T));
     }
 
     protected static string DogState()

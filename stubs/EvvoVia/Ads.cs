@@ -30,7 +30,6 @@ namespace EvvoVia.Api
 
     public class Reward : EventArgs
     {
-        public string Type;
         public double Amount;
     }
 
@@ -80,7 +79,7 @@ namespace EvvoVia.Api
             OnAdStarted?.Invoke(this, EventArgs.Empty);
             Engine.Later(() =>
             {
-                OnAdRewarded?.Invoke(this, new Reward { Type = "coin", Amount = 1 });
+                OnAdRewarded?.Invoke(this, new Reward { Amount = 1 });
                 OnAdClosed?.Invoke(this, EventArgs.Empty);
             });
         }

@@ -49,42 +49,18 @@ namespace UnityEngine
             return ReferenceEquals(o, null) || o.destroyed;
         }
 
+        /// <summary>
+        /// Copies a prefab's whole hierarchy with its components; references inside it point at the
+        /// copies.
+        /// </summary>
         public static T Instantiate<T>(T original) where T : Object
         {
-            return (T)Instantiate((Object)original);
-        }
-
-        /// <summary>
-        /// Copies the whole hierarchy with its components; references inside it point at the copies.
-        /// </summary>
-        public static Object Instantiate(Object original)
-        {
-            GameObject source = original as GameObject ?? ((Component)original).gameObject;
-            GameObject copy = Cloner.Clone(source);
-            return original is GameObject ? copy : copy.GetComponent(original.GetType());
+            return (T)(Object)Cloner.Clone((GameObject)(Object)original);
         }
 
         public static void Destroy(Object obj)
         {
-            if (obj is GameObject go)
-            {
-                Engine.DestroyObject(go);
-            }
-            else if (obj is Component c && !c.destroyed)
-            {
-                if (c is MonoBehaviour b)
-                {
-                    b.Sync(false);
-                    Engine.Send(b, "OnDestroy");
-                }
-                c.destroyed = true;
-                c.gameObject.components.Remove(c);
-            }
-        }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            return (T)FindObjectOfType(typeof(T));
+            Engine.DestroyObject((GameObject)obj);
         }
 
         public static Object FindObjectOfType(Type type)
@@ -158,12 +134,7 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component
         {
-            return (T)AddComponent(typeof(T));
-        }
-
-        public Component AddComponent(Type type)
-        {
-            Component c = (Component)Activator.CreateInstance(type);
+            T c = Activator.CreateInstance<T>();
             c.gameObject = this;
             components.Add(c);
             Engine.Sync(this);
@@ -180,11 +151,6 @@ namespace UnityEngine
                 }
             }
             return default(T);
-        }
-
-        public Component GetComponent(Type type)
-        {
-            return components.Find(c => type.IsInstanceOfType(c));
         }
 
         public bool CompareTag(string tag)
@@ -235,20 +201,9 @@ namespace UnityEngine
             set { gameObject.name = value; }
         }
 
-        public string tag
-        {
-            get { return gameObject.tag; }
-            set { gameObject.tag = value; }
-        }
-
         public T GetComponent<T>()
         {
             return gameObject.GetComponent<T>();
-        }
-
-        public bool CompareTag(string tag)
-        {
-            return gameObject.CompareTag(tag);
         }
     }
 
@@ -356,7 +311,6 @@ namespace UnityEngine
         public Transform parent
         {
             get { return mParent; }
-            set { SetParent(value); }
         }
 
         /// <summary>
@@ -374,16 +328,6 @@ namespace UnityEngine
                 parent.children.Add(this);
             }
             Engine.Sync(gameObject);
-        }
-
-        public int childCount
-        {
-            get { return children.Count; }
-        }
-
-        public Transform GetChild(int index)
-        {
-            return children[index];
         }
 
         /// <summary>
