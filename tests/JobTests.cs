@@ -13,6 +13,7 @@ public class JobTests : GameTest
     [Fact]
     public void LaunchLoadsTheTablesAndShowsTheStartPanelWhenTheMovieEnds()
     {
+        PlayerPrefs.SetInt(DataManager.mChoosenBgStr, 1);
         Scene.Build();
         Assert.Equal(LevelType.Boss, DataManager.Instance.GetLevelTypeByID(50));
         Assert.Equal(6f, DataManager.Instance.GetScoreModeTimeByLevelID(50));
@@ -21,7 +22,7 @@ public class JobTests : GameTest
         string today = DateTime.Now.ToString("yyyy-MM-dd");
         Assert.Equal(today, ((Hashtable)MiniJSON.jsonDecode(PlayerPrefs.GetString(DataManager.mPlayTimesStr)))["Date"]);
         Assert.Contains(today, PlayerPrefs.GetString(UserDataManager.mDataRecordStr));
-        Assert.Equal("bg0", UIManager.instance.mBG.sprite2D.name);
+        Assert.Equal("bg1", UIManager.instance.mBG.sprite2D.name);
         Do("wait 1.9");
         Assert.True(RewardBasedVideoAd.Instance.IsLoaded());
         Assert.Null(Label("StartPanel(Clone)/BestLevel"));
