@@ -248,25 +248,13 @@ public static class Scene
         Transform classic = (panel.mClassicModePanel = Node("Classic", root.transform)).transform;
         panel.mCurrentLevelLabel = Label("CurrentLevel", classic);
         panel.mBestLevelLabel = Label("BestLevel", classic);
-        panel.mFirstPass = Node("FirstPass", classic);
-        panel.mFirstPass.transform.localPosition = new Vector3(0, -50, 0);
-        panel.mFirstRewardLabel = Label("FirstReward", panel.mFirstPass.transform);
-        panel.mFirstPassLevelLabel = Label("FirstPassLevel", panel.mFirstPass.transform);
-        panel.mCurrentPass = Node("CurrentPass", classic);
-        panel.mCurrentPass.transform.localPosition = new Vector3(0, -100, 0);
-        panel.mThisTimeRewardLabel = Label("ThisTimeReward", panel.mCurrentPass.transform);
-        panel.mThisTimeLevel = Label("ThisTimeLevel", panel.mCurrentPass.transform);
+        panel.mFirstPass = Row("FirstPass", classic, -50, "FirstReward", "FirstPassLevel", out panel.mFirstRewardLabel, out panel.mFirstPassLevelLabel);
+        panel.mCurrentPass = Row("CurrentPass", classic, -100, "ThisTimeReward", "ThisTimeLevel", out panel.mThisTimeRewardLabel, out panel.mThisTimeLevel);
         Transform score = (panel.mScoreModePanel = Node("Score", root.transform)).transform;
         panel.mCurrentScoreLabel = Label("CurrentScore", score);
         panel.mBestScoreLabel = Label("BestScore", score);
-        panel.mFirstGet = Node("FirstGet", score);
-        panel.mFirstGet.transform.localPosition = new Vector3(0, -50, 0);
-        panel.mFirstGetScoreLabel = Label("FirstGetScore", panel.mFirstGet.transform);
-        panel.mFirstScoreRewardLabel = Label("FirstScoreReward", panel.mFirstGet.transform);
-        panel.mCurrentGet = Node("CurrentGet", score);
-        panel.mCurrentGet.transform.localPosition = new Vector3(0, -100, 0);
-        panel.mThisTimeScoreLabel = Label("ThisTimeScore", panel.mCurrentGet.transform);
-        panel.mThisTimeScoreRewardLabel = Label("ThisTimeScoreReward", panel.mCurrentGet.transform);
+        panel.mFirstGet = Row("FirstGet", score, -50, "FirstGetScore", "FirstScoreReward", out panel.mFirstGetScoreLabel, out panel.mFirstScoreRewardLabel);
+        panel.mCurrentGet = Row("CurrentGet", score, -100, "ThisTimeScore", "ThisTimeScoreReward", out panel.mThisTimeScoreLabel, out panel.mThisTimeScoreRewardLabel);
         panel.mAllRewardLabel = Label("AllReward", root.transform);
         panel.mCountDownLabel = Label("FreeGiftCountDown", root.transform);
         panel.mDogLabel = Node("FreeGiftReady", root.transform);
@@ -284,6 +272,18 @@ public static class Scene
             new ScoreReward { score = 1000, reward = 150 }
         };
         return root;
+    }
+
+    /// <summary>
+    /// A row of the result panel at a height, holding two labels.
+    /// </summary>
+    static GameObject Row(string name, Transform parent, float y, string first, string second, out UILabel firstLabel, out UILabel secondLabel)
+    {
+        GameObject row = Node(name, parent);
+        row.transform.localPosition = new Vector3(0, y, 0);
+        firstLabel = Label(first, row.transform);
+        secondLabel = Label(second, row.transform);
+        return row;
     }
 
     static GameObject GetRewardPanel()

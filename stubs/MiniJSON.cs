@@ -6,9 +6,11 @@ using System.Text.Json;
 
 public static class MiniJSON
 {
+    static readonly JsonSerializerOptions options = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
+
     public static string jsonEncode(object json)
     {
-        return JsonSerializer.Serialize(json, new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping });
+        return JsonSerializer.Serialize(json, options);
     }
 
     /// <summary>
