@@ -363,11 +363,11 @@ public class AccountPanel : MonoBehaviour
             int shouciScore = 0;
             for (int i = 0; i < mScoreReward.Count; i++)
             {
-                // A tier counts when bestScore <= score <= currentScore, so a tier equal to the
-                // old best is included. Example: best 80, current 250, tiers 100/200/300 pay for
-                // 100 and 200. shouciScore keeps the last match in list order, so the label shows
-                // the highest tier only if the list is ascending.
-                if (mScoreReward[i].score >= bestScore)
+                // A tier counts when bestScore < score <= currentScore, so a tier equal to the old
+                // best was paid before and is not paid again. Example: best 80, current 250, tiers
+                // 100/200/300 pay for 100 and 200. shouciScore keeps the last match in list order,
+                // so the label shows the highest tier only if the list is ascending.
+                if (mScoreReward[i].score > bestScore)
                 {
                     if (mScoreReward[i].score <= currentScore)
                     {

@@ -61,6 +61,7 @@ public class ConUnit : MonoBehaviour
     {
         mCoinLabel.text = DataManager.CoinNum.ToString();
         mLastCoinNum = DataManager.CoinNum;
+        mCurrentCoinNum = DataManager.CoinNum;
     }
 
     private void Update()

@@ -436,9 +436,8 @@ public class DataManager : MonoBehaviour {
         LoadScoreGradeData();
         string txt = PlayerPrefs.GetString(mPlayTimesStr,string.Empty);
         Debuger.Log(txt);
-        // First run: record today with both counts at 0. Later runs reset only the counts when the
-        // stored date differs from today in yyyy-MM-dd. In neither case is the stored date
-        // rewritten.
+        // First run: record today with both counts at 0. Later runs reset the counts and store
+        // today when the stored date differs from today in yyyy-MM-dd.
         if (txt == string.Empty)
         {
             SetDateForPlayTimes(DateTime.Now);
@@ -450,6 +449,7 @@ public class DataManager : MonoBehaviour {
             mPlayTimesHT = MiniJSON.jsonDecode(txt) as Hashtable;
             if (mPlayTimesHT["Date"].ToString() != DateTime.Now.ToString(mDateFormat))
             {//时间变了
+                SetDateForPlayTimes(DateTime.Now);
                 SetClassicModePlayTimes(0);
                 SetScoreModePlayTimes(0);
             }

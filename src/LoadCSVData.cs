@@ -54,9 +54,9 @@ public class LoadCSVData : MonoBehaviour
         string CSVText;
         if (!string.IsNullOrEmpty(www.error))
         {
-            // On failure the error text is returned as if it were file content, so it gets parsed
-            // as CSV.
-            CSVText = www.error;
+            // On failure the error is reported and an empty text is handed on, so the table is empty.
+            Debug.LogError(www.error);
+            CSVText = string.Empty;
         }
         else
         {

@@ -51,6 +51,7 @@ public class MoviePanel : MonoBehaviour
         // Only "start" and "success" play an animation; other states keep whatever is current.
         if (state == "start")
         {
+            instance.gameObject.SetActive(true);
             instance.mMovieAnimator.Play("game_start");
         }
         else if (state == "success")

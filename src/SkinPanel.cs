@@ -155,6 +155,7 @@ public class SkinPanel : MonoBehaviour
         mBGMenuBG.color = Color.white;
 
         RefreshHead();
+        RefreshBtnLabel();
         RefreshItemButton();
         RefreshChoosenMark();
     }
@@ -173,6 +174,7 @@ public class SkinPanel : MonoBehaviour
         mBGMenuBG.color = Color.white;
 
         RefreshBody();
+        RefreshBtnLabel();
         RefreshItemButton();
         RefreshChoosenMark();
     }
@@ -190,6 +192,7 @@ public class SkinPanel : MonoBehaviour
         mBGMenuBG.color = Color.yellow;
 
         RefreshBG();
+        RefreshBtnLabel();
         RefreshItemButton();
         RefreshChoosenMark();
     }

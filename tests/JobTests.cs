@@ -38,6 +38,8 @@ public class JobTests : GameTest
         Do("wait 0.5; click MoviePanel.OnClickStartMovie");
         Assert.Equal("最佳：0关", Label("StartPanel(Clone)/BestLevel"));
         Assert.False(MoviePanel.instance.gameObject.activeSelf);
+        MoviePanel.Show();
+        Assert.True(MoviePanel.instance.gameObject.activeSelf);
     }
 
     [Fact]
@@ -284,6 +286,13 @@ public class JobTests : GameTest
         Assert.Equal("130", Label("StartPanel(Clone)/Coin"));
         Do("wait 0.3");
         Assert.Equal("160", Label("StartPanel(Clone)/Coin"));
+        DataManager.AddCoin(40);
+        Do("wait 0.1");
+        StartPanel.Hide();
+        DataManager.AddCoin(50);
+        StartPanel.Show();
+        Do("wait 0.6");
+        Assert.Equal("250", Label("StartPanel(Clone)/Coin"));
     }
 
     [Fact]

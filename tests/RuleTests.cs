@@ -99,6 +99,7 @@ public class RuleTests : GameTest
         DataManager.Instance.AddScore(1, 0);
         Assert.Equal(10f, DataManager.ThisTimeReward);
         Assert.Equal(30f, DataManager.ActualScoreNum);
+        Assert.Contains(Today, PlayerPrefs.GetString(DataManager.mPlayTimesStr));
     }
 
     [Fact]
@@ -162,10 +163,10 @@ public class RuleTests : GameTest
             DataManager.Instance.AddScore(5, 0);
         }
         AccountPanel.Show();
-        Assert.Equal("+60", Label("FirstGet/FirstScoreReward"));
+        Assert.Equal("+40", Label("FirstGet/FirstScoreReward"));
         Assert.Equal("首次达到200分", Label("FirstGet/FirstGetScore"));
         Assert.Equal("240", Label("Score/BestScore"));
-        Assert.Equal("156", Label("AccountPanel(Clone)/AllReward"));
+        Assert.Equal("136", Label("AccountPanel(Clone)/AllReward"));
     }
 
     [Fact]
@@ -208,14 +209,15 @@ public class RuleTests : GameTest
     }
 
     [Fact]
-    public void AMissingCsvFileHandsOnItsErrorText()
+    public void AMissingCsvFileIsReportedAndHandsOnAnEmptyTable()
     {
         Launch();
         LoadCSVData csv = new GameObject("Loader").AddComponent<LoadCSVData>();
         Dictionary<string, List<string>> table = null;
         csv.StartCoroutine(csv.LoadCSV_toDirectory("missing", data => table = data));
         Do("wait 0.1");
-        Assert.Contains("missing.csv", table.Keys.Single());
+        Assert.Empty(table);
+        Assert.Contains("missing.csv", Log.ToString());
     }
 
     [Fact]
