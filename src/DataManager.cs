@@ -87,7 +87,7 @@ public class DataManager : MonoBehaviour {
     /// Working copy drained by GetLevelAnimationByLevelID; RefreshCommonIDDic refills it from
     /// mCacheDic.
     /// </summary>
-    private System.Collections.Generic.Dictionary<int, List<string>> mCurrentCommonIDDic = new System.Collections.Generic.Dictionary<int, List<string>>();//当前可用的随机动画表
+    private Dictionary<int, List<string>> mCurrentCommonIDDic = new Dictionary<int, List<string>>();//当前可用的随机动画表
 
     private int mMaxScoreAnimationTimes = 0;//积分模式最大动画次数
     private int mMaxScoreComboTimes = 0;//积分模式最大连击数
@@ -541,10 +541,8 @@ public class DataManager : MonoBehaviour {
         float initialCoin = Mathf.Pow( 0.5f, Mathf.Clamp(ClassicTimes - 11, -1, 9));
         if (initialCoin < 1)
         {
-            float coin = initialCoin;
-
             int bossCoin = id / 10;
-            float total = coin + bossCoin;
+            float total = initialCoin + bossCoin;
             mThisTimeReward += total;
             Debuger.Log(string.Format("关卡模式{1}次，本次增加了{0}金币", total, ClassicTimes));
         }

@@ -23,14 +23,13 @@ public class FileUtils : MonoBehaviour {
         XmlNodeList nodeList = doc.SelectSingleNode("All").ChildNodes;
         foreach (XmlElement item in nodeList)
         {
-            XmlElement rssXe = (XmlElement)item;
-            int id = int.Parse(rssXe.SelectSingleNode("id").InnerText);
-            int type = int.Parse(rssXe.SelectSingleNode("type").InnerText);
+            int id = int.Parse(item.SelectSingleNode("id").InnerText);
+            int type = int.Parse(item.SelectSingleNode("type").InnerText);
             // The animation list is parsed but never stored on LevelData, so a bad value here
             // still throws.
-            int[] animation = StringToIntArr(rssXe.SelectSingleNode("animation").InnerText, ',');
+            int[] animation = StringToIntArr(item.SelectSingleNode("animation").InnerText, ',');
             List<int> animationList = new List<int>(animation);
-            int commonID = int.Parse(rssXe.SelectSingleNode("commonID").InnerText);
+            int commonID = int.Parse(item.SelectSingleNode("commonID").InnerText);
             LevelData data = new LevelData();
             data.id = id;
             data.type = type;

@@ -23,10 +23,10 @@ public class LoadCSVData : MonoBehaviour
             CSVText = www;
         }));
         // 到此已經可以取得 CSVText
-        Debug.Log(CSVText.ToString());
+        Debug.Log(CSVText);
 
         // 将字串分析成字典表，內建了移除引號和还原帮浦字符
-        var CSVData = getDirectory(readcsv(CSVText.ToString()));
+        var CSVData = getDirectory(readcsv(CSVText));
         if (LoadCBK != null)
         {
             LoadCBK(CSVData);

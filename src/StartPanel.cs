@@ -84,7 +84,7 @@ public class StartPanel : MonoBehaviour
             mSkinLock.SetActive(true);
         }
         //是否显示积分模式的锁
-        bool isScoreModeUnlocked = (PlayerPrefs.GetInt(DataManager.IsScoreModeUnlockedStr) == 0) ? false : true;
+        bool isScoreModeUnlocked = PlayerPrefs.GetInt(DataManager.IsScoreModeUnlockedStr) != 0;
         if (isScoreModeUnlocked)
         {
             mScoreModeLock.SetActive(false);
@@ -100,7 +100,7 @@ public class StartPanel : MonoBehaviour
     private void RefreshSkinUnlockTip()
     {
         // The unlock tip shows only once; the stored flag stops it appearing on later visits.
-        if(DataManager.BestLevel >= 10 && PlayerPrefs.GetInt(DataManager.SkinUnlockTipStr, 0) == (int)0)
+        if(DataManager.BestLevel >= 10 && PlayerPrefs.GetInt(DataManager.SkinUnlockTipStr, 0) == 0)
         {
             UIManager.instance.ShowTips("皮肤已解锁!");
             //记录已经弹出
@@ -133,12 +133,12 @@ public class StartPanel : MonoBehaviour
     public void OnClickScoreMode()
     {
         //未解锁则显示需要的金币数
-        bool isScoreModeUnlocked = (PlayerPrefs.GetInt(DataManager.IsScoreModeUnlockedStr) == 0) ? false : true;
+        bool isScoreModeUnlocked = PlayerPrefs.GetInt(DataManager.IsScoreModeUnlockedStr) != 0;
         if(!isScoreModeUnlocked)
         {
             // Pays to unlock and returns; the player must press again to start score mode. The
             // outcome is reported through the two callbacks.
-            bool costSuccess = DataManager.CostCoin(DataManager.UnlockScoreModeCoinNum, ScoreModeCoinNotEnough, ScoreModeSuccessUnlock);
+            DataManager.CostCoin(DataManager.UnlockScoreModeCoinNum, ScoreModeCoinNotEnough, ScoreModeSuccessUnlock);
             return;
         }
         DataManager.Instance.SetGameMode(GameMode.Score);

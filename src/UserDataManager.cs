@@ -31,7 +31,7 @@ public struct UserData
     {
         get
         {
-            return mUploadTimes > 0 ? true : false;
+            return mUploadTimes > 0;
         }
     }
 }
