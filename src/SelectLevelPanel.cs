@@ -100,8 +100,8 @@ public class SelectLevelPanel : MonoBehaviour
         }
         if (misTest)
         {
-            // The test level is kept between 1 and 50.
-            DataManager.CurrentLevelID = Mathf.Clamp(mTestLevelNum, 1, 50);
+            // The test level is kept between 1 and MaxLevel.
+            DataManager.CurrentLevelID = Mathf.Clamp(mTestLevelNum, 1, DataManager.MaxLevel);
         }
         else
         {
