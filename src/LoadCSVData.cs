@@ -6,16 +6,16 @@ using System.Text;
 
 public class LoadCSVData : MonoBehaviour
 {
-    public delegate void toDirectoryCallBack(Dictionary<string, List<string>> csvdata);
+    public delegate void toDictionaryCallBack(Dictionary<string, List<string>> csvdata);
     void Start()
     {
-        this.StartCoroutine(LoadCSV_toDirectory("stage"));
+        this.StartCoroutine(LoadCSV_toDictionary("stage"));
     }
     /// <summary>
     /// Loads a CSV by name and parses it into rows keyed by first column; the result is passed to
     /// LoadCBK when one is given.
     /// </summary>
-    public IEnumerator LoadCSV_toDirectory(string Filename, toDirectoryCallBack LoadCBK = null)
+    public IEnumerator LoadCSV_toDictionary(string Filename, toDictionaryCallBack LoadCBK = null)
     {
         string CSVText = null;
         yield return this.StartCoroutine(LoadWWW(GetFilepath(Filename), (www) =>
@@ -26,7 +26,7 @@ public class LoadCSVData : MonoBehaviour
         Debug.Log(CSVText);
 
         // 将字串分析成字典表，內建了移除引號和还原帮浦字符
-        var CSVData = getDirectory(readcsv(CSVText));
+        var CSVData = getDictionary(readcsv(CSVText));
         if (LoadCBK != null)
         {
             LoadCBK(CSVData);
@@ -246,7 +246,7 @@ public class LoadCSVData : MonoBehaviour
     /// </summary>
     /// <param name="listin"></param>
     /// <returns></returns>
-    public static Dictionary<string, List<string>> getDirectory(List<List<string>> listin)
+    public static Dictionary<string, List<string>> getDictionary(List<List<string>> listin)
     {
         Dictionary<string, List<string>> outdir = new Dictionary<string, List<string>>();
         for (int i = 0; i < listin.Count; i++)

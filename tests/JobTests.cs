@@ -320,7 +320,7 @@ public class JobTests : GameTest
         FileUtils files = go.AddComponent<FileUtils>();
         LoadCSVData csv = go.AddComponent<LoadCSVData>();
         System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>> table = null;
-        csv.StartCoroutine(csv.LoadCSV_toDirectory("job", data => table = data));
+        csv.StartCoroutine(csv.LoadCSV_toDictionary("job", data => table = data));
         Do("wait 0.1");
         Assert.Equal(50, files.GetDic().Count);
         Assert.Equal(2, files.GetDic()[10].type);

@@ -200,7 +200,7 @@ public class RuleTests : GameTest
     public void CsvParsingHandlesQuotesEscapesBomCommentsAndEmptyKeys()
     {
         string text = "\uFEFFkey,value\n# comment\n1,\"a, b\"\n2,\"say \"\"hi\"\"\"\n3,line\\none\\ttab\n,no key\n\n2,again\r\n";
-        Dictionary<string, List<string>> table = LoadCSVData.getDirectory(LoadCSVData.readcsv(text));
+        Dictionary<string, List<string>> table = LoadCSVData.getDictionary(LoadCSVData.readcsv(text));
         Assert.Equal(new[] { "key", "1", "2", "3" }, table.Keys.ToArray());
         Assert.Equal("a, b", table["1"][1]);
         Assert.Equal("again", table["2"][1]);
@@ -214,7 +214,7 @@ public class RuleTests : GameTest
         Launch();
         LoadCSVData csv = new GameObject("Loader").AddComponent<LoadCSVData>();
         Dictionary<string, List<string>> table = null;
-        csv.StartCoroutine(csv.LoadCSV_toDirectory("missing", data => table = data));
+        csv.StartCoroutine(csv.LoadCSV_toDictionary("missing", data => table = data));
         Do("wait 0.1");
         Assert.Empty(table);
         Assert.Contains("missing.csv", Log.ToString());
