@@ -311,18 +311,18 @@ public class AccountPanel : MonoBehaviour
             // First-time rewards come per block of 10 levels. Example: LastBestLevel 8 and
             // BestLevel 23 give blocks 0 and 2, adding mStageReward[0] and [1]. mStageReward needs
             // at least BestLevel/10 entries.
-            int temp1 = DataManager.LastBestLevel / 10;
-            int temp2 = DataManager.BestLevel / 10;
-            if (temp2 > temp1)
+            int lastBestStage = DataManager.LastBestLevel / 10;
+            int bestStage = DataManager.BestLevel / 10;
+            if (bestStage > lastBestStage)
             {
-                for (int i = temp1; i < temp2; i++)
+                for (int i = lastBestStage; i < bestStage; i++)
                 {
                     firstReward += mStageReward[i];
                 }
             }
             mFirstRewardLabel.text = firstReward.ToString();
             // Shows the highest multiple of 10 reached, e.g. 20 for a best of 23.
-            mFirstPassLevelLabel.text = string.Format("首次通关{0}关", temp2 * 10);
+            mFirstPassLevelLabel.text = string.Format("首次通关{0}关", bestStage * 10);
             //如果首次通关奖励为0，应该隐藏首次通关
             if (firstReward <= 0)
             {

@@ -28,8 +28,8 @@ public class AutoHide : MonoBehaviour
     private void OnEnable()
     {
         // Needs a TweenScale on the same object. The tween replays from the start on every enable.
-        TweenScale leap = gameObject.GetComponent<TweenScale>();
-        leap.ResetToBeginning();
-        leap.PlayForward();
+        TweenScale tween = gameObject.GetComponent<TweenScale>();
+        tween.ResetToBeginning();
+        tween.PlayForward();
     }
 }

@@ -49,7 +49,7 @@ public class DataManager : MonoBehaviour {
 
     private Void_Void mChangeHeadEvn;
     private Void_Void mChangeBodyEvn;
-    public static readonly string mCHoosenHeadStr = "ChoosenHeadID";//选中的头
+    public static readonly string mChoosenHeadStr = "ChoosenHeadID";//选中的头
     public static readonly string mChoosenBodyStr = "ChoosenBodyID";//选中的身体
     public static readonly string mChoosenBgStr = "ChoosenBackgroundID";//选中的背景
     /// <summary>
@@ -174,8 +174,8 @@ public class DataManager : MonoBehaviour {
     /// Writes, notifies listeners, then saves, so a listener reading the getter already sees the
     /// new id.
     /// </summary>
-    public static int mChoosenHeadID { get{return  PlayerPrefs.GetInt(mCHoosenHeadStr, 0); }
-        set{ PlayerPrefs.SetInt(mCHoosenHeadStr,value);
+    public static int mChoosenHeadID { get{return  PlayerPrefs.GetInt(mChoosenHeadStr, 0); }
+        set{ PlayerPrefs.SetInt(mChoosenHeadStr,value);
         if (Instance != null && Instance.mChangeHeadEvn != null)
         {
             Instance.mChangeHeadEvn();
@@ -335,15 +335,15 @@ public class DataManager : MonoBehaviour {
     /// 花费金币 可自己传进来方法来对花费是否成功进行处理
     /// </summary>
     /// <param name="num">花费的金币数量</param>
-    /// <param name="notEough">金币不足时的回调,为空时自动提示</param>
+    /// <param name="notEnough">金币不足时的回调,为空时自动提示</param>
     /// <param name="success">花费成功的回调 可为空</param>
     /// <returns></returns>
-    public static bool CostCoin(int num, Void_Void notEough = null, Void_Void success = null)
+    public static bool CostCoin(int num, Void_Void notEnough = null, Void_Void success = null)
     {
         if (CoinNum < num) {
-            if (notEough != null)
+            if (notEnough != null)
             {
-                notEough();
+                notEnough();
             }
             else {
                 UIManager.instance.ShowTips("金币不足!");
@@ -818,21 +818,21 @@ public class DataManager : MonoBehaviour {
     /// 根据传入的连击数来获取积分的百分比加成数
     /// </summary>
     /// <returns>The score mode percent by combo times.</returns>
-    /// <param name="cmoboTimes">Cmobo times.</param>
-    public float GetScoreModePercentByComboTimes(int cmoboTimes)
+    /// <param name="comboTimes">Combo times.</param>
+    public float GetScoreModePercentByComboTimes(int comboTimes)
     {
         float percent = 0f;
-        if (mScoreComboDic.ContainsKey(cmoboTimes))
+        if (mScoreComboDic.ContainsKey(comboTimes))
         {
-            percent = mScoreComboDic[cmoboTimes];
+            percent = mScoreComboDic[comboTimes];
         }
-        else if (cmoboTimes > mMaxScoreComboTimes)
+        else if (comboTimes > mMaxScoreComboTimes)
         {
             percent = mScoreComboDic[mMaxScoreComboTimes];
         }
         else
         {
-            Debug.LogError(string.Format("不存在连击数为{0}的积分百分比加成", cmoboTimes));
+            Debug.LogError(string.Format("不存在连击数为{0}的积分百分比加成", comboTimes));
             percent = 0f;
         }
         return percent;
@@ -999,9 +999,9 @@ public class DataManager : MonoBehaviour {
             mCurrentCommonIDDic[commonId].RemoveAt(0);
             return animClipName;
         }
-        int randomInex = UnityEngine.Random.Range(0, totalCount);
-        animClipName = mCurrentCommonIDDic[commonId][randomInex];
-        mCurrentCommonIDDic[commonId].RemoveAt(randomInex);
+        int randomIndex = UnityEngine.Random.Range(0, totalCount);
+        animClipName = mCurrentCommonIDDic[commonId][randomIndex];
+        mCurrentCommonIDDic[commonId].RemoveAt(randomIndex);
         return animClipName;
     }
 

@@ -86,13 +86,13 @@ public class UserDataManager : MonoBehaviour
 
         string str = PlayerPrefs.GetString(mDataRecordStr, "{\"DayRecord\":[]}");
         JsonData userRecordObj = JsonMapper.ToObject(str);
-        JsonData monthRecordObj = userRecordObj["DayRecord"];
+        JsonData dayRecordObj = userRecordObj["DayRecord"];
 
-        for (int i = 0; i < monthRecordObj.Count; i++)
+        for (int i = 0; i < dayRecordObj.Count; i++)
         {
-            string dateStr = monthRecordObj[i]["Date"].ToString();
+            string dateStr = dayRecordObj[i]["Date"].ToString();
             DateTime date = DateTime.Parse(dateStr);
-            int uploadTimes = GameHelper.ToInt(monthRecordObj[i]["UploadTimes"].ToString());
+            int uploadTimes = GameHelper.ToInt(dayRecordObj[i]["UploadTimes"].ToString());
 
             // Only today's record or days with no uploads are merged back; earlier days with
             // uploads are skipped.
