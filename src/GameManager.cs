@@ -6,6 +6,6 @@ public class GameManager : MonoBehaviour {
     {
         // Touching the singleton forces DataManager to be created during Awake, before other
         // scripts use it.
-        DataManager dataManger = DataManager.Instance;
+        DataManager dataManager = DataManager.Instance;
     }
 }
